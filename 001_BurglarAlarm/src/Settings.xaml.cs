@@ -18,6 +18,7 @@ using System.Windows.Threading;
 using System.IO.IsolatedStorage;
 
 using WP7X.CustomControls;
+using Color = System.Windows.Media.Color;
 
 
 namespace Burglar_Alarm
