@@ -36,10 +36,11 @@ public class AppTests : PhoneTest
     [Fact]
     public void Countdown_TicksEachSecondThenWatches_BackDisarms()
     {
-        var screens = Screens(Launch("ok\n" + Hold + "wait 1\nwait 9\nmove 0.5 0 -1\n"));
+        var screens = Screens(Launch("ok\n" + Hold + "wait 1\nwait 8\nwait 1\nmove 0.5 0 -1\n"));
         Assert.Contains("TextBlock: 9", screens[4]);
-        Assert.DoesNotContain("此设备将在", screens[5]);
-        Assert.Contains(Message, screens[6]);
+        Assert.Contains("TextBlock: 1", screens[5]);
+        Assert.DoesNotContain("此设备将在", screens[6]);
+        Assert.Contains(Message, screens[7]);
         var disarmed = Screens(Launch(Hold + "back\nwait 10\nmove 0.5 0 -1\n"));
         Assert.DoesNotContain(Message, disarmed.Last());
         Assert.Equal(7, disarmed.Length);
