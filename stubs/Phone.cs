@@ -45,12 +45,15 @@ public static class Phone
         var words = line.Split(' ', 2);
         var rest = words.Length > 1 ? words[1] : "";
         var args = rest.Split(' ', 2);
-        var target = words[0] == "tap" ? Find(rest) : null;
         switch (words[0])
         {
             case "press": Find(rest)?.Press(); break;
             case "release": Find(rest)?.Release(); break;
-            case "tap": target?.Press(); target?.Release(); break;
+            case "tap":
+                var tapped = Find(rest);
+                tapped?.Press();
+                tapped?.Release();
+                break;
             case "type": ((TextBox)Find(args[0])).Text = args.Length > 1 ? args[1] : ""; break;
             case "slide":
                 var slider = (Slider)Find(args[0]);
@@ -67,6 +70,7 @@ public static class Phone
             case "move":
                 var g = rest.Split(' ').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
                 Acceleration = new Vector3(g[0], g[1], g[2]);
+                // Until the sensor's next reading.
                 Deployment.Current.Dispatcher.Wait(Accelerometer.Period);
                 break;
             case "wait": Deployment.Current.Dispatcher.Wait(TimeSpan.FromSeconds(double.Parse(rest, CultureInfo.InvariantCulture))); break;
@@ -177,7 +181,6 @@ static class Xaml
 
     static object Value(Type type, string text) =>
         type == typeof(ImageSource) ? new BitmapImage(new Uri(text, UriKind.Relative))
-        : type.IsEnum ? Enum.Parse(type, text)
         : type == typeof(object) ? text
         : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 }

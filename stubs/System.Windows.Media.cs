@@ -15,7 +15,6 @@ namespace System.Windows.Media
     public static class Colors
     {
         public static Color Black => Color.FromArgb(255, 0, 0, 0);
-        public static Color White => Color.FromArgb(255, 255, 255, 255);
         public static Color Blue => Color.FromArgb(255, 0, 0, 255);
     }
 

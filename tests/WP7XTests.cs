@@ -169,7 +169,7 @@ public class WP7XTests : PhoneTest
     {
         Start();
         Assert.Equal(UIfuncs.CurrentTheme.dark, UIfuncs.DetectTheme());
-        Application.Current.Resources["PhoneBackgroundBrush"] = new SolidColorBrush(Colors.White);
+        Application.Current.Resources["PhoneBackgroundBrush"] = new SolidColorBrush(Color.FromArgb(255, 255, 255, 255));
         Assert.Equal(UIfuncs.CurrentTheme.light, UIfuncs.DetectTheme());
     }
 }
