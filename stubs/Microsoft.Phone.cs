@@ -119,18 +119,21 @@ namespace Microsoft.Phone.Shell
         /// <summary>The phone starts the app.</summary>
         public void Launch() => Launching?.Invoke(this, new LaunchingEventArgs());
 
-        /// <summary>The phone ends the app; its settings are saved.</summary>
-        public void Close()
+        /// <summary>The user leaves the app: Back on its first page closes it, anything else (the
+        /// Start key, another phone page) deactivates it; its settings are saved.</summary>
+        public void Leave()
         {
-            Closing?.Invoke(this, new ClosingEventArgs());
+            if (global::Phone.Closed)
+                Closing?.Invoke(this, new ClosingEventArgs());
+            else
+                Deactivated?.Invoke(this, new DeactivatedEventArgs());
             IsolatedStorageSettings.ApplicationSettings.Save();
         }
 
-        /// <summary>Another phone page covers the app (settings saved) until the user returns.</summary>
+        /// <summary>Another phone page covers the app until the user returns.</summary>
         internal void LeaveAndReturn()
         {
-            Deactivated?.Invoke(this, new DeactivatedEventArgs());
-            IsolatedStorageSettings.ApplicationSettings.Save();
+            Leave();
             Activated?.Invoke(this, new ActivatedEventArgs());
         }
     }

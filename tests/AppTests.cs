@@ -153,13 +153,16 @@ public class AppTests : PhoneTest
     }
 
     [Fact]
-    public void Persistence_SettingsSurviveCloseAndRelaunch()
+    public void Persistence_SettingsSurviveLeavingAndRelaunch()
     {
         Launch("ok\ntap imageSettings\ntap buttonChangeAlarm\npress 入侵警报\ntap buttonCountdown\nslide SliderSensitivity 0.4\nback\n");
         var screen = LastScreen(Launch("tap imageSettings\n"));
         Assert.Contains("Button buttonChangeAlarm: 入侵警报", screen);
         Assert.Contains("倒计时 15 秒开启防盗报警器", screen);
         Assert.Contains("Slider SliderSensitivity: 0.4", screen);
+        // Input that ends on the settings page is the Start key: the app is deactivated and saves.
+        Launch("tap imageSettings\nslide SliderSensitivity 0.5\n");
+        Assert.Contains("Slider SliderSensitivity: 0.5", LastScreen(Launch("tap imageSettings\n")));
     }
 
     [Fact]
