@@ -173,8 +173,8 @@ namespace WP7X
                         // 100-slot arrays are never overrun.
                         if (NoOfApps >= AppName.Length - 1) break;
                         NoOfApps++;
-                        // After this jump the loop's own n++ also runs, so scanning resumes one
-                        // character past the end of the record's ";".
+                        // The record's ";" leaves n on itself, so the loop's own n++ resumes
+                        // scanning just past it, where the next record's tag may start.
                         n = n + 6;
                         int k2 = n;
                         for (; k2 < Content.Length; k2++)
@@ -212,7 +212,7 @@ namespace WP7X
                                 // A record whose last field is "N" has its count taken back, so
                                 // the next record overwrites its slot and it is never shown.
                                 if (r == "N") NoOfApps--;
-                                n = k2 + 1; break;
+                                n = k2; break;
                             }
                     }
                 }

@@ -1,6 +1,6 @@
 // Stand-in for the "more apps" list server that WP7X's Applist downloads from: it answers the
 // list page, built from a data file with one app a line (name:productId:imageHost/path:description:flag),
-// as "<span>" + record + ";</span>" per app. It listens on loopback only; the phone reaches it as its
+// as "<span>" + record + ";" per app, back to back. It listens on loopback only; the phone reaches it as its
 // web proxy (http_proxy=http://127.0.0.1:PORT), since Applist asks a fixed address.
 using System;
 using System.IO;
@@ -54,7 +54,7 @@ public static class AppListServer
             var target = reader.ReadLine()?.Split(' ')[1] ?? "";
             while (!string.IsNullOrEmpty(reader.ReadLine())) { }
             var found = new Uri(new Uri("http://localhost"), target).AbsolutePath == "/wp7applist/viewapps.aspx";
-            var body = found ? "<html><body>" + string.Concat(File.ReadLines(dataFile).Where(l => l != "").Select(l => "<span>" + l + ";</span>")) + "</body></html>" : "Not found";
+            var body = found ? "<html><body>" + string.Concat(File.ReadLines(dataFile).Where(l => l != "").Select(l => "<span>" + l + ";")) + "</body></html>" : "Not found";
             var bytes = Encoding.UTF8.GetBytes(body);
             var head = Encoding.ASCII.GetBytes((found ? "HTTP/1.1 200 OK" : "HTTP/1.1 404 Not Found") + "\r\nContent-Type: text/html; charset=utf-8\r\nContent-Length: " + bytes.Length + "\r\nConnection: close\r\n\r\n");
             stream.Write(head);
