@@ -44,6 +44,9 @@ public class AppTests : PhoneTest
         var disarmed = Screens(Launch(Hold + "back\nwait 10\nmove 0.5 0 -1\n"));
         Assert.DoesNotContain(Message, disarmed.Last());
         Assert.Equal(7, disarmed.Length);
+        // Back once detection runs disarms too: the sensor stops.
+        Launch(Hold + "wait 10\nback\n");
+        Assert.Empty(Deployment.Current.Dispatcher.Timers);
     }
 
     [Fact]
@@ -57,11 +60,12 @@ public class AppTests : PhoneTest
     }
 
     [Fact]
-    public void Detection_ComparesAnAxisOnlyWhileItKeepsItsSign()
+    public void Detection_ComparesAnAxisAlsoWhenItsReadingCrossesZero()
     {
-        var screens = Screens(Launch("ok\nmove -0.5 0 -1\n" + Hold + "wait 10\nmove 0.3 0 -1\nmove 0.3 0.2 -1\n"));
+        var screens = Screens(Launch("ok\nmove -0.5 0 -1\n" + Hold + "wait 10\nmove -0.4 0 -1\nmove 0.3 0 -1\n"));
         Assert.DoesNotContain(Message, screens[^2]);
         Assert.Contains(Message, screens[^1]);
+        Assert.Contains(Message, LastScreen(Launch(Hold + "wait 10\nmove 0 -0.5 -1\n")));
     }
 
     [Fact]
@@ -128,12 +132,14 @@ public class AppTests : PhoneTest
     [Fact]
     public void SettingsSensorTest_TheOverlayClosesOnAMoveOrOnBack()
     {
-        var screens = Screens(Launch("ok\ntap imageSettings\ntap buttonTestAcc\nwait 1\nmove 0.5 0 -1\ntap buttonTestAcc\nback\n"));
+        var screens = Screens(Launch("ok\ntap imageSettings\ntap buttonTestAcc\nwait 1\nmove 0.5 0 -1\ntap buttonTestAcc\nwait 1\nmove -0.5 0 -1\ntap buttonTestAcc\nback\n"));
         Assert.Contains("检测中", screens[3]);
         Assert.DoesNotContain("检测中", screens[4]);
-        Assert.Contains("检测中", screens[5]);
-        Assert.DoesNotContain("检测中", screens[6]);
-        Assert.StartsWith("Settings", screens[6]);
+        Assert.Contains("检测中", screens[6]);
+        Assert.DoesNotContain("检测中", screens[7]);
+        Assert.Contains("检测中", screens[8]);
+        Assert.DoesNotContain("检测中", screens[9]);
+        Assert.StartsWith("Settings", screens[9]);
         Assert.Empty(Deployment.Current.Dispatcher.Timers);
     }
 

@@ -64,9 +64,13 @@ namespace Burglar_Alarm
         private void Application_Activated(object sender, ActivatedEventArgs e)
         {
             // Settings are reloaded on activation because the static fields may have been reset if
-            // the process was tombstoned.
+            // the process was tombstoned; a new process also needs lock-screen mode set again.
             Vars.LoadSettings();
             WP7X.WPLaunchers.DetectLicense();
+            if (Vars.RunUnderLockScreen == true)
+            {
+                PhoneApplicationService.Current.ApplicationIdleDetectionMode = IdleDetectionMode.Disabled;
+            }
         }
 
         private void Application_Deactivated(object sender, DeactivatedEventArgs e)

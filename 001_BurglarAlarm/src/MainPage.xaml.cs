@@ -140,10 +140,9 @@ namespace Burglar_Alarm
                 y = e.SensorReading.Acceleration.Y;
                 z = e.SensorReading.Acceleration.Z;
 
-                // Only X and Y are compared, and only when the new value has the same sign as the
-                // baseline. For example, a baseline of 0.10 and a reading of 0.45 differ by 0.35,
-                // which trips the alarm if it exceeds SensorMark. A reading that crosses zero is
-                // not tested on that axis.
+                // Only X and Y are compared. For example, a baseline of 0.10 and a reading of 0.45
+                // differ by 0.35, which trips the alarm if it exceeds SensorMark. A reading that
+                // crosses zero is tested by the second check of its axis.
                 if ((acc_x < 0) && (x < 0))
                 {
                     double temp;
@@ -163,7 +162,7 @@ namespace Burglar_Alarm
                     }
                 }
 
-                if ((acc_x >= 0) && (x >= 0))
+                if ((acc_x >= 0) || (x >= 0))
                 {
                     double temp;
                     temp = x - acc_x;
@@ -197,7 +196,7 @@ namespace Burglar_Alarm
                     }
                 }
 
-                if ((acc_y >= 0) && (y >= 0))
+                if ((acc_y >= 0) || (y >= 0))
                 {
                     double temp;
                     temp = y - acc_y;
@@ -284,6 +283,11 @@ namespace Burglar_Alarm
         }
         void PhoneMoved()
         {
+            // Readings queued before the sensor stopped find the phone disarmed and do nothing.
+            if (Vars.IsPhoneArmed == false)
+            {
+                return;
+            }
 
             // The sensor stops first so that later readings cannot queue more alarms while this
             // one is sounding.
@@ -417,12 +421,13 @@ namespace Burglar_Alarm
 
 
             // This also runs straight after the moved-screen branch. Pressing back during the
-            // countdown, or after the arm grid has been emptied, disarms the phone and removes
-            // that grid.
+            // countdown, or after the arm grid has been emptied, disarms the phone, stops the
+            // sensor and removes that grid.
             if (LayoutRoot.Children.Contains(gridarmscreen))
             {
                 e.Cancel = true;
                 Vars.dt_alarmcountdown.Stop();
+                StopMovermentDetection();
                 Vars.IsPhoneArmed = false;
                 LayoutRoot.Children.Remove(gridarmscreen);
             }

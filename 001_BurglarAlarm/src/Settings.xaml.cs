@@ -256,7 +256,7 @@ namespace Burglar_Alarm
                         return;
                     }
                 }
-                if (acc_x >= 0 && nowx >= 0)
+                if (acc_x >= 0 || nowx >= 0)
                 {
                     var diff_x = nowx - acc_x;
                     diff_x = Math.Abs(diff_x);
@@ -276,7 +276,7 @@ namespace Burglar_Alarm
                         return;
                     }
                 }
-                if (acc_y >= 0 && nowy >= 0)
+                if (acc_y >= 0 || nowy >= 0)
                 {
                     var diff_y = nowy - acc_y;
                     diff_y = Math.Abs(diff_y);
