@@ -19,7 +19,7 @@ namespace Burglar_Alarm
         /// Set when the finger lifts before the scanner sweep finishes, so the sweep's completion
         /// callback skips arming.
         /// </summary>
-        bool scancompletecacelled = false;
+        bool scancompletecancelled = false;
         /// <summary>
         /// Seconds left in the arming countdown, reset from Vars.ArmCountdown each time the phone
         /// is armed.
@@ -28,7 +28,7 @@ namespace Burglar_Alarm
         /// <summary>
         /// Counts back presses while the moved screen is shown; the alarm stops on the third.
         /// </summary>
-        int backbuttondisable = 0;
+        int backbuttonpresses = 0;
         /// <summary>
         /// Baseline reading. The value 10 marks "no baseline yet", because the accelerometer
         /// reports in units of g and never gives 10 in normal use.
@@ -36,7 +36,7 @@ namespace Burglar_Alarm
         double acc_x, acc_y, acc_z;
         Image scanner;
         public static Grid gridarmscreen;
-        TextBlock textblockamrcountdown;
+        TextBlock textblockarmcountdown;
         Grid gridphonemoved;
 
         // Constructor
@@ -80,7 +80,7 @@ namespace Burglar_Alarm
                 }
             }
 
-            scancompletecacelled = false;
+            scancompletecancelled = false;
 
             scanner = new Image();
 
@@ -101,7 +101,7 @@ namespace Burglar_Alarm
                 {
                     WP7X.Animate.FadeObject(imagebg, 0, 0, 1, 0.5, null);
 
-                    if (scancompletecacelled == false)
+                    if (scancompletecancelled == false)
                     {
                         ArmPhone();
                     }
@@ -116,7 +116,7 @@ namespace Burglar_Alarm
             // Lifting the finger early removes the scanner and cancels arming; the sweep's
             // callback still runs but sees the flag.
             LayoutRoot.Children.Remove(scanner);
-            scancompletecacelled = true;
+            scancompletecancelled = true;
         }
 
         /// <summary>
@@ -216,7 +216,7 @@ namespace Burglar_Alarm
 
 
         }
-        bool ActivateMovermentDetection()
+        bool ActivateMovementDetection()
         {
             try
             {
@@ -235,7 +235,7 @@ namespace Burglar_Alarm
                 return false;
             }
         }
-        void StopMovermentDetection()
+        void StopMovementDetection()
         {
             try
             {
@@ -256,7 +256,7 @@ namespace Burglar_Alarm
             Vars.IntruderMessage = true;
 
             GridArmInit();
-            textblockamrcountdown.Text = Vars.ArmCountdown.ToString();
+            textblockarmcountdown.Text = Vars.ArmCountdown.ToString();
             LayoutRoot.Children.Add(gridarmscreen);
             // The on-screen number and the counter both restart from the configured value every
             // time the phone is armed.
@@ -269,16 +269,16 @@ namespace Burglar_Alarm
         void dt_alarmcountdown_Tick(object sender, EventArgs e)
         {
             localctd--;
-            textblockamrcountdown.Text = localctd.ToString();
+            textblockarmcountdown.Text = localctd.ToString();
 
             // When the countdown reaches 0, detection starts. The arm grid stays in LayoutRoot but
             // is empty, so PhoneMoved can still remove it and back can still see it.
             if (localctd == 0)
             {
                 Vars.dt_alarmcountdown.Stop();
-                ActivateMovermentDetection();
+                ActivateMovementDetection();
                 gridarmscreen.Children.Clear();
-                backbuttondisable = 0;
+                backbuttonpresses = 0;
             }
         }
         void PhoneMoved()
@@ -291,7 +291,7 @@ namespace Burglar_Alarm
 
             // The sensor stops first so that later readings cannot queue more alarms while this
             // one is sounding.
-            StopMovermentDetection();
+            StopMovementDetection();
             Vars.IsPhoneArmed = false;
 
             Sounds.PlayAlarm();
@@ -338,12 +338,12 @@ namespace Burglar_Alarm
                 textb2.TextWrapping = TextWrapping.Wrap;
                 textb2.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
 
-                textblockamrcountdown = new TextBlock();
-                textblockamrcountdown.Text = Vars.ArmCountdown.ToString();
-                textblockamrcountdown.Foreground = new SolidColorBrush(Color.FromArgb(255, 254, 255, 255));
-                textblockamrcountdown.FontSize = 72;
-                textblockamrcountdown.Margin = new Thickness(0, 440, 0, 0);
-                textblockamrcountdown.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
+                textblockarmcountdown = new TextBlock();
+                textblockarmcountdown.Text = Vars.ArmCountdown.ToString();
+                textblockarmcountdown.Foreground = new SolidColorBrush(Color.FromArgb(255, 254, 255, 255));
+                textblockarmcountdown.FontSize = 72;
+                textblockarmcountdown.Margin = new Thickness(0, 440, 0, 0);
+                textblockarmcountdown.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
 
                 TextBlock textb3 = new TextBlock();
                 textb3.Text = "秒后自动开启警报";
@@ -357,7 +357,7 @@ namespace Burglar_Alarm
                 gridarmscreen.Children.Add(textb1);
                 gridarmscreen.Children.Add(textb2);
                 gridarmscreen.Children.Add(textb3);
-                gridarmscreen.Children.Add(textblockamrcountdown);
+                gridarmscreen.Children.Add(textblockarmcountdown);
         }
         void GridPhoneMovedInit()
         {
@@ -393,10 +393,10 @@ namespace Burglar_Alarm
             // removes the moved screen.
             if (LayoutRoot.Children.Contains(gridphonemoved))
             {
-                backbuttondisable++;
-                if (backbuttondisable > 2)
+                backbuttonpresses++;
+                if (backbuttonpresses > 2)
                 {
-                    backbuttondisable = 0;
+                    backbuttonpresses = 0;
                     Vars.dt_alarmcountdown.Stop();
                     if (Vars.AlarmNo == 3)
                     {
@@ -427,7 +427,7 @@ namespace Burglar_Alarm
             {
                 e.Cancel = true;
                 Vars.dt_alarmcountdown.Stop();
-                StopMovermentDetection();
+                StopMovementDetection();
                 Vars.IsPhoneArmed = false;
                 LayoutRoot.Children.Remove(gridarmscreen);
             }

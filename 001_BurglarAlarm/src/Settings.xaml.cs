@@ -29,7 +29,7 @@ namespace Burglar_Alarm
         double acc_x;
         double acc_y;
         double acc_z;
-        Grid gr;
+        Grid grid_testacc;
         Grid grid_changealarm;
 
         public Settings()
@@ -142,13 +142,13 @@ namespace Burglar_Alarm
         {
             // Back first closes whichever overlay is open and cancels navigation. The settings are
             // saved only when no overlay is showing and the page is really being left.
-            if (LayoutRoot.Children.Contains(gr))
+            if (LayoutRoot.Children.Contains(grid_testacc))
             {
                 e.Cancel = true;
                 // The sensor test overlay stops the accelerometer before it is removed, so the
                 // sensor does not keep running after the test is dismissed.
-                StopMovermentDetection();
-                LayoutRoot.Children.Remove(gr);
+                StopMovementDetection();
+                LayoutRoot.Children.Remove(grid_testacc);
                 base.OnBackKeyPress(e);
             }
             else if (LayoutRoot.Children.Contains(grid_changealarm))
@@ -169,10 +169,10 @@ namespace Burglar_Alarm
 
         private void buttonTestAcc_Click(object sender, RoutedEventArgs e)
         {
-            gr = new Grid();
+            grid_testacc = new Grid();
 
-            gr.Opacity = 0.80;
-            gr.Background = new SolidColorBrush(Colors.Black);
+            grid_testacc.Opacity = 0.80;
+            grid_testacc.Background = new SolidColorBrush(Colors.Black);
             
             TextBlock tb = new TextBlock();
             tb.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
@@ -181,16 +181,16 @@ namespace Burglar_Alarm
             tb.TextAlignment = TextAlignment.Center;
             tb.Foreground = new SolidColorBrush(Color.FromArgb(255, 254, 255, 255));
             tb.Text = "检测中 ....\n\n请移动您的手机\n\n此界面将在检测到手机移动后消失";
-            gr.Children.Add(tb);
+            grid_testacc.Children.Add(tb);
 
-            LayoutRoot.Children.Add(gr);
+            LayoutRoot.Children.Add(grid_testacc);
 
 
-            bool testacc = ActivateMovermentDetection();
+            bool testacc = ActivateMovementDetection();
             if (!testacc)
             {
                 MessageBox.Show("尝试使用加速度计时出错，请尝试重启应用或手机", "错误", MessageBoxButton.OK);
-                LayoutRoot.Children.Remove(gr);
+                LayoutRoot.Children.Remove(grid_testacc);
             }
             
         }
@@ -200,14 +200,14 @@ namespace Burglar_Alarm
         {
             // The sensor is stopped first so readings that are already queued stop feeding
             // comparisons while the overlay is being removed.
-            StopMovermentDetection();
+            StopMovementDetection();
 
             // The overlay removal is posted to the UI dispatcher because this path starts from the
             // accelerometer callback, and touching LayoutRoot from that thread is not allowed.
             Deployment.Current.Dispatcher.BeginInvoke(() =>
             {
                 //do UI stuff
-                LayoutRoot.Children.Remove(gr);
+                LayoutRoot.Children.Remove(grid_testacc);
             });
 
 
@@ -220,7 +220,7 @@ namespace Burglar_Alarm
         /// </summary>
         private void acc_CurrentValueChanged(object sender, SensorReadingEventArgs<AccelerometerReading> e)
         {
-            // acc_x holds 10.0 only as the marker set by ActivateMovermentDetection, a value a
+            // acc_x holds 10.0 only as the marker set by ActivateMovementDetection, a value a
             // real reading in g is not expected to reach, so the first reading after a start
             // becomes the baseline instead of being compared.
             if (acc_x == 10.0f)
@@ -298,7 +298,7 @@ namespace Burglar_Alarm
 
         
 
-        private bool ActivateMovermentDetection()
+        private bool ActivateMovementDetection()
         {
             try
             {
@@ -322,7 +322,7 @@ namespace Burglar_Alarm
         /// Failures while stopping are swallowed so the back key and detection paths can always go
         /// on to remove the overlay.
         /// </summary>
-        private void StopMovermentDetection()
+        private void StopMovementDetection()
         {
             try
             {
@@ -340,8 +340,8 @@ namespace Burglar_Alarm
             //Create selection panel
             grid_changealarm = new Grid();
          
-            // This local gr hides the field of the same name, so the sensor test overlay field is
-            // left untouched. The overlay added to LayoutRoot is the outer grid_changealarm.
+            // The choices go in this inner grid; the overlay added to LayoutRoot is the outer
+            // grid_changealarm.
             Grid gr = new Grid();
             gr.Background = new SolidColorBrush(Colors.Black);
             gr.Opacity = 0.9;
