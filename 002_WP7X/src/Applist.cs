@@ -133,7 +133,7 @@ namespace WP7X
             // instead of a fresh one.
             Uri url = new Uri("http://www.applist.example/wp7applist/viewapps.aspx?Unused" + rnd.Next().ToString());
             WebClient client = new WebClient();
-            client.DownloadStringCompleted += new DownloadStringCompletedEventHandler(LoadScores_DownloadStringCompleted);
+            client.DownloadStringCompleted += new DownloadStringCompletedEventHandler(client_DownloadStringCompleted);
             try
             {
                 client.DownloadStringAsync(url);
@@ -144,7 +144,7 @@ namespace WP7X
             }
             return true;
         }
-        private static void LoadScores_DownloadStringCompleted(object sender, DownloadStringCompletedEventArgs e)
+        private static void client_DownloadStringCompleted(object sender, DownloadStringCompletedEventArgs e)
         {
             string Content = "";
             try
