@@ -134,22 +134,15 @@ namespace Burglar_Alarm
             }
             else
             {
-                double x, y, z;
-
-                x = e.SensorReading.Acceleration.X;
-                y = e.SensorReading.Acceleration.Y;
-                z = e.SensorReading.Acceleration.Z;
+                double x = e.SensorReading.Acceleration.X;
+                double y = e.SensorReading.Acceleration.Y;
 
                 // Only X and Y are compared. For example, a baseline of 0.10 and a reading of 0.45
                 // differ by 0.35, which trips the alarm if it exceeds SensorMark. A reading that
                 // crosses zero is tested by the second check of its axis.
                 if ((acc_x < 0) && (x < 0))
                 {
-                    double temp;
-                    temp = x - acc_x;
-                    temp = Math.Abs(temp);
-
-                    if (temp > Vars.SensorMark)
+                    if (Math.Abs(x - acc_x) > Vars.SensorMark)
                     {
                         // PhoneMoved touches UI elements, so it has to run on the dispatcher. The
                         // return keeps one reading from queuing it twice.
@@ -164,11 +157,7 @@ namespace Burglar_Alarm
 
                 if ((acc_x >= 0) || (x >= 0))
                 {
-                    double temp;
-                    temp = x - acc_x;
-                    temp = Math.Abs(temp);
-
-                    if (temp > Vars.SensorMark)
+                    if (Math.Abs(x - acc_x) > Vars.SensorMark)
                     {
                         Deployment.Current.Dispatcher.BeginInvoke(() =>
                         {
@@ -181,11 +170,7 @@ namespace Burglar_Alarm
 
                 if ((acc_y < 0) && (y < 0))
                 {
-                    double temp;
-                    temp = y - acc_y;
-                    temp = Math.Abs(temp);
-
-                    if (temp > Vars.SensorMark)
+                    if (Math.Abs(y - acc_y) > Vars.SensorMark)
                     {
                         Deployment.Current.Dispatcher.BeginInvoke(() =>
                         {
@@ -198,11 +183,7 @@ namespace Burglar_Alarm
 
                 if ((acc_y >= 0) || (y >= 0))
                 {
-                    double temp;
-                    temp = y - acc_y;
-                    temp = Math.Abs(temp);
-
-                    if (temp > Vars.SensorMark)
+                    if (Math.Abs(y - acc_y) > Vars.SensorMark)
                     {
                         Deployment.Current.Dispatcher.BeginInvoke(() =>
                         {
@@ -377,7 +358,7 @@ namespace Burglar_Alarm
             {
                 textb1.Text = "按返回按钮停用警报";
             }
-            textb1.Foreground = textb1.Foreground = new SolidColorBrush(Color.FromArgb(255, 254, 255, 255));
+            textb1.Foreground = new SolidColorBrush(Color.FromArgb(255, 254, 255, 255));
             textb1.FontSize = 28;
             textb1.Margin = new Thickness(0, 200, 0, 0);
             textb1.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;

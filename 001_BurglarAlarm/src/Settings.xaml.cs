@@ -186,8 +186,7 @@ namespace Burglar_Alarm
             LayoutRoot.Children.Add(grid_testacc);
 
 
-            bool testacc = ActivateMovementDetection();
-            if (!testacc)
+            if (!ActivateMovementDetection())
             {
                 MessageBox.Show("尝试使用加速度计时出错，请尝试重启应用或手机", "错误", MessageBoxButton.OK);
                 LayoutRoot.Children.Remove(grid_testacc);
@@ -223,7 +222,7 @@ namespace Burglar_Alarm
             // acc_x holds 10.0 only as the marker set by ActivateMovementDetection, a value a
             // real reading in g is not expected to reach, so the first reading after a start
             // becomes the baseline instead of being compared.
-            if (acc_x == 10.0f)
+            if (acc_x == 10.0)
             {
                 acc_x = e.SensorReading.Acceleration.X;
                 acc_y = e.SensorReading.Acceleration.Y;
@@ -231,11 +230,9 @@ namespace Burglar_Alarm
             }
             else
             {
-                // The Z reading is read but never compared, so only movement on X and Y can end
-                // the test.
+                // Only movement on X and Y can end the test.
                 double nowx = e.SensorReading.Acceleration.X;
                 double nowy = e.SensorReading.Acceleration.Y;
-                double nowz = e.SensorReading.Acceleration.Z;
 
 
                 //Sensitive Detection
@@ -246,9 +243,7 @@ namespace Burglar_Alarm
                     // Example: with SensorMark 0.2, a baseline of 0.10 and a new reading of 0.35
                     // differ by 0.25, which fires detection. A reading of 0.25 differs by 0.15 and
                     // does not.
-                    var diff_x = nowx - acc_x;
-                    diff_x = Math.Abs(diff_x);
-                    if (diff_x > Vars.SensorMark)
+                    if (Math.Abs(nowx - acc_x) > Vars.SensorMark)
                     {
                         // Returning after the first hit keeps one reading from calling OnDetection
                         // once for X and again for Y.
@@ -258,9 +253,7 @@ namespace Burglar_Alarm
                 }
                 if (acc_x >= 0 || nowx >= 0)
                 {
-                    var diff_x = nowx - acc_x;
-                    diff_x = Math.Abs(diff_x);
-                    if (diff_x > Vars.SensorMark)
+                    if (Math.Abs(nowx - acc_x) > Vars.SensorMark)
                     {
                         OnDetection();
                         return;
@@ -268,9 +261,7 @@ namespace Burglar_Alarm
                 }
                 if (acc_y < 0 && nowy < 0)
                 {
-                    var diff_y = nowy - acc_y;
-                    diff_y = Math.Abs(diff_y);
-                    if (diff_y > Vars.SensorMark)
+                    if (Math.Abs(nowy - acc_y) > Vars.SensorMark)
                     {
                         OnDetection();
                         return;
@@ -278,9 +269,7 @@ namespace Burglar_Alarm
                 }
                 if (acc_y >= 0 || nowy >= 0)
                 {
-                    var diff_y = nowy - acc_y;
-                    diff_y = Math.Abs(diff_y);
-                    if (diff_y > Vars.SensorMark)
+                    if (Math.Abs(nowy - acc_y) > Vars.SensorMark)
                     {
                         OnDetection();
                     }
@@ -304,9 +293,9 @@ namespace Burglar_Alarm
             {
                 // All three axes are reset to the 10.0 marker before Start, so every test takes a
                 // fresh baseline rather than reusing the last test's values.
-                acc_x = 10.0f;
-                acc_y = 10.0f;
-                acc_z = 10.0f;
+                acc_x = 10.0;
+                acc_y = 10.0;
+                acc_z = 10.0;
                 acc.Start();
                 return true;
             }

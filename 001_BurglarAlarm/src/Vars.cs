@@ -41,7 +41,7 @@ namespace Burglar_Alarm
             }
             if (AppStorage.Contains("AlarmNo"))
             {
-                AlarmNo = (int)(AppStorage["AlarmNo"]);
+                AlarmNo = (int)AppStorage["AlarmNo"];
             }
             if (AppStorage.Contains("SensorMark"))
             {
