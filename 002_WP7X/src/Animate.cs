@@ -15,7 +15,7 @@ namespace WP7X
         // -scaletime: the amount of time the animation will take to complete
         // -Center: describes where the scale animation will originate from.  Values like
         // '0,0.5' mean the center of the object vertically starting at 0 horiztonally.
-        // -AnimationCompletedEventHndler: the callback function when the animation is complete
+        // -AnimationCompletedEventHandler: the callback function when the animation is complete
         public static void ScaleObject(FrameworkElement scaleobject, double scaleX, double scaleY, double scaletime, Point Center, EventHandler AnimationCompletedEventHandler)
         {
             // Center is relative to the element's size, so 0.5,0.5 scales around the middle
@@ -69,8 +69,8 @@ namespace WP7X
         // -RotateValue: the amount the object is to be rotated
         // -Center: describes where the rotation will originate from.  Values like
         // '0,0.5' mean the center of the object vertically starting at 0 horiztonally.
-        // -AnimationCompletedEventHndler: the callback function when the animation is complete
-        public static void RotateObject(FrameworkElement RotateObj, double Delay, double RotateTime, double RotateValue, Point Center, EventHandler AnimationCompletedEventHndler)
+        // -AnimationCompletedEventHandler: the callback function when the animation is complete
+        public static void RotateObject(FrameworkElement RotateObj, double Delay, double RotateTime, double RotateValue, Point Center, EventHandler AnimationCompletedEventHandler)
         {
             RotateObj.RenderTransformOrigin = Center;
             // This replaces the whole transform, so any scale or move applied earlier is dropped
@@ -78,8 +78,8 @@ namespace WP7X
             RotateObj.RenderTransform = new CompositeTransform();
 
             Storyboard storyboard = new Storyboard();
-            if (AnimationCompletedEventHndler != null)
-                storyboard.Completed += AnimationCompletedEventHndler;
+            if (AnimationCompletedEventHandler != null)
+                storyboard.Completed += AnimationCompletedEventHandler;
 
             // RotateValue is in degrees. BeginTime delays the start, so a Delay of 200 with a
             // RotateTime of 300 finishes 500 ms after Begin.
@@ -103,16 +103,16 @@ namespace WP7X
         // -Delay: the delay from the start of the fade
         // -FadeTime: how long the fade takes
         // -From/To: Indicate the fading range of Opacity
-        // -AnimationCompletedEventHndler: the callback function when the animation is complete
+        // -AnimationCompletedEventHandler: the callback function when the animation is complete
         // Note: 0 is transparent, 1.0 is 100% opaque
         public static void FadeObject(FrameworkElement fadeobj, double Delay, double FadeTime,
-            double From, double To, EventHandler AnimationCompletedEventHndler)
+            double From, double To, EventHandler AnimationCompletedEventHandler)
         {
             // The RenderTransform is left as it is, so a fade can run alongside a scale, move or
             // skew on the same element.
             Storyboard storyboard = new Storyboard();
-            if (AnimationCompletedEventHndler != null)
-                storyboard.Completed += AnimationCompletedEventHndler;
+            if (AnimationCompletedEventHandler != null)
+                storyboard.Completed += AnimationCompletedEventHandler;
 
             // From is set explicitly, so the opacity jumps to From when the animation starts, even
             // if it currently has another value.
@@ -139,16 +139,16 @@ namespace WP7X
         // -SpinTime: the amount of time we take to do the spin
         // -SpinValueFrom: the position where the spin will start from
         // -SpinValueTo: the position where the spin will stop at
-        // -AnimationCompletedEventHndler: the callback function when the animation is complete
-        public static void SpinObjectYAxis(FrameworkElement SpinObj, double Delay, double SpinTime, double SpinValueFrom, double SpinValueToo, EventHandler AnimationCompletedEventHndler)
+        // -AnimationCompletedEventHandler: the callback function when the animation is complete
+        public static void SpinObjectYAxis(FrameworkElement SpinObj, double Delay, double SpinTime, double SpinValueFrom, double SpinValueTo, EventHandler AnimationCompletedEventHandler)
         {
             // A new PlaneProjection on every call resets both axes, so running a Y spin drops any
             // X spin that was left in place.
             SpinObj.Projection = new PlaneProjection();
 
             Storyboard storyboard = new Storyboard();
-            if (AnimationCompletedEventHndler != null)
-                storyboard.Completed += AnimationCompletedEventHndler;
+            if (AnimationCompletedEventHandler != null)
+                storyboard.Completed += AnimationCompletedEventHandler;
 
             // Values are in degrees. Going from 0 to 360 gives one full turn, and 0 to 90 turns
             // the element edge-on, where it cannot be seen.
@@ -156,7 +156,7 @@ namespace WP7X
             {
                 Duration = TimeSpan.FromMilliseconds(SpinTime),
                 BeginTime = TimeSpan.FromMilliseconds(Delay),
-                To = SpinValueToo,
+                To = SpinValueTo,
                 From = SpinValueFrom
             };
 
@@ -174,23 +174,23 @@ namespace WP7X
         // -SpinTime: the amount of time we take to do the spin
         // -SpinValueFrom: the position where the spin will start from
         // -SpinValueTo: the position where the spin will stop at
-        // -AnimationCompletedEventHndler: the callback function when the animation is complete
-        public static void SpinObjectXAxis(FrameworkElement SpinObj, double Delay, double SpinTime, double SpinValueFrom, double SpinValueToo,
-            EventHandler AnimationCompletedEventHndler)
+        // -AnimationCompletedEventHandler: the callback function when the animation is complete
+        public static void SpinObjectXAxis(FrameworkElement SpinObj, double Delay, double SpinTime, double SpinValueFrom, double SpinValueTo,
+            EventHandler AnimationCompletedEventHandler)
         {
             // This replaces the projection just as the Y spin does, so X and Y spins cannot be
             // combined through these helpers.
             SpinObj.Projection = new PlaneProjection();
 
             Storyboard storyboard = new Storyboard();
-            if (AnimationCompletedEventHndler != null)
-                storyboard.Completed += AnimationCompletedEventHndler;
+            if (AnimationCompletedEventHandler != null)
+                storyboard.Completed += AnimationCompletedEventHandler;
 
             DoubleAnimation da = new DoubleAnimation()
             {
                 Duration = TimeSpan.FromMilliseconds(SpinTime),
                 BeginTime = TimeSpan.FromMilliseconds(Delay),
-                To = SpinValueToo,
+                To = SpinValueTo,
                 From = SpinValueFrom
             };
 
@@ -210,17 +210,17 @@ namespace WP7X
         // -SkewX: how much the object will be skewed along the X axis
         // -SkewY: how much the oject will be skewed along the Y axis
         // -SkewTime: how long the skew will take
-        // -AnimationCompletedEventHndler: the callback function when the animation is complete
+        // -AnimationCompletedEventHandler: the callback function when the animation is complete
         public static void SkewObject(FrameworkElement SkewObj, double Delay, double SkewX, double SkewY, double SkewTime,
-            EventHandler AnimationCompletedEventHndler)
+            EventHandler AnimationCompletedEventHandler)
         {
             // The RenderTransformOrigin is not set here, so the skew pivots around whatever origin
             // an earlier call left behind.
             SkewObj.RenderTransform = new CompositeTransform();
 
             Storyboard storyboard = new Storyboard();
-            if (AnimationCompletedEventHndler != null)
-                storyboard.Completed += AnimationCompletedEventHndler;
+            if (AnimationCompletedEventHandler != null)
+                storyboard.Completed += AnimationCompletedEventHandler;
 
             // Skew values are in degrees and start from 0 on the fresh transform.
             DoubleAnimation da = new DoubleAnimation()
@@ -254,17 +254,17 @@ namespace WP7X
         // -From: the point where the move starts
         // -To: the point where the move stops
         // -MoveTime: the about of time to do the move
-        // -AnimationCompletedEventHndler: the callback function when the animation is complete
+        // -AnimationCompletedEventHandler: the callback function when the animation is complete
         public static void MoveObject(FrameworkElement moveobject, double Delay, Point From, Point To, double MoveTime,
-            EventHandler AnimationCompletedEventHndler)
+            EventHandler AnimationCompletedEventHandler)
         {
             // The previous transform is replaced, so a move drops any scale, rotation or skew that
             // was applied earlier.
             moveobject.RenderTransform = new CompositeTransform();
 
             Storyboard storyboard = new Storyboard();
-            if (AnimationCompletedEventHndler != null)
-                storyboard.Completed += AnimationCompletedEventHndler;
+            if (AnimationCompletedEventHandler != null)
+                storyboard.Completed += AnimationCompletedEventHandler;
 
             // Translation is in pixels, relative to the element's layout position, not in absolute
             // screen coordinates.
